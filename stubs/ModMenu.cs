@@ -1,0 +1,156 @@
+// Stand-in for the game's mod menu (Remix): option pages, their bound settings, tabs and the items on
+// them, and the registry of pages by mod id. It is not the menu: nothing is drawn or saved, items
+// only keep what they were made with.
+using System.Collections.Generic;
+using Menu.Remix.MixedUI;
+using UnityEngine;
+
+/// <summary>
+/// A mod's page in the mod menu.
+/// </summary>
+public class OptionInterface
+{
+    public OptionConfig config;
+    public OpTab[] Tabs;
+
+    public OptionInterface()
+    {
+        config = new OptionConfig();
+    }
+
+    public virtual void Initialize()
+    {
+    }
+}
+
+public class OptionConfig
+{
+    public Configurable<T> Bind<T>(string key, T defaultValue, ConfigurableInfo info)
+    {
+        return new Configurable<T>(key, defaultValue, info);
+    }
+}
+
+public class ConfigurableInfo
+{
+    public string description;
+    public object[] Tags;
+
+    public ConfigurableInfo(string description, object acceptable, string autoTab, params object[] tags)
+    {
+        this.description = description;
+        Tags = tags;
+    }
+}
+
+/// <summary>
+/// A setting bound under a key; its value starts at the default.
+/// </summary>
+public class Configurable<T>
+{
+    public string key;
+    public T Value;
+    public ConfigurableInfo info;
+
+    public Configurable(string key, T defaultValue, ConfigurableInfo info)
+    {
+        this.key = key;
+        Value = defaultValue;
+        this.info = info;
+    }
+
+    public override string ToString()
+    {
+        return Value.ToString();
+    }
+}
+
+namespace Menu.Remix
+{
+    public static class MachineConnector
+    {
+        private static readonly Dictionary<string, OptionInterface> registeredOIs = new Dictionary<string, OptionInterface>();
+
+        public static void SetRegisteredOI(string modID, OptionInterface oi)
+        {
+            registeredOIs[modID] = oi;
+        }
+
+        public static OptionInterface GetRegisteredOI(string modID)
+        {
+            OptionInterface oi;
+            return registeredOIs.TryGetValue(modID, out oi) ? oi : null;
+        }
+    }
+}
+
+namespace Menu.Remix.MixedUI
+{
+    public class OpTab
+    {
+        public OptionInterface owner;
+        public string name;
+        public List<UIelement> items = new List<UIelement>();
+
+        public OpTab(OptionInterface owner, string name)
+        {
+            this.owner = owner;
+            this.name = name;
+        }
+
+        public void AddItems(params UIelement[] elements)
+        {
+            items.AddRange(elements);
+        }
+    }
+
+    public class UIelement
+    {
+        public Vector2 pos;
+        public string description;
+    }
+
+    /// <summary>
+    /// An item that shows and edits a setting.
+    /// </summary>
+    public class UIconfig : UIelement
+    {
+        public object cfgEntry;
+
+        public UIconfig(object cfgEntry, Vector2 pos)
+        {
+            this.cfgEntry = cfgEntry;
+            this.pos = pos;
+        }
+
+        public string value => cfgEntry.ToString();
+    }
+
+    public class OpCheckBox : UIconfig
+    {
+        public OpCheckBox(Configurable<bool> config, Vector2 pos) : base(config, pos)
+        {
+        }
+    }
+
+    public class OpTextBox : UIconfig
+    {
+        public float sizeX;
+
+        public OpTextBox(Configurable<float> config, Vector2 pos, float sizeX) : base(config, pos)
+        {
+            this.sizeX = sizeX;
+        }
+    }
+
+    public class OpLabel : UIelement
+    {
+        public string text;
+
+        public OpLabel(float posX, float posY, string text)
+        {
+            pos = new Vector2(posX, posY);
+            this.text = text;
+        }
+    }
+}
