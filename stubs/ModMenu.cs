@@ -43,14 +43,18 @@ public class ConfigurableInfo
     }
 }
 
+public abstract class ConfigurableBase
+{
+    public string key;
+    public ConfigurableInfo info;
+}
+
 /// <summary>
 /// A setting bound under a key; its value starts at the default.
 /// </summary>
-public class Configurable<T>
+public class Configurable<T> : ConfigurableBase
 {
-    public string key;
     public T Value;
-    public ConfigurableInfo info;
 
     public Configurable(string key, T defaultValue, ConfigurableInfo info)
     {
@@ -115,9 +119,9 @@ namespace Menu.Remix.MixedUI
     /// </summary>
     public class UIconfig : UIelement
     {
-        public object cfgEntry;
+        public ConfigurableBase cfgEntry;
 
-        public UIconfig(object cfgEntry, Vector2 pos)
+        public UIconfig(ConfigurableBase cfgEntry, Vector2 pos)
         {
             this.cfgEntry = cfgEntry;
             this.pos = pos;
