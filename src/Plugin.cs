@@ -109,7 +109,7 @@ namespace RenneVan
                 {
                     // The delay option is in seconds and the counter runs per update at the rate
                     // assumed here, e.g. 3 seconds gives 90 updates.
-                    int tmr = (int)ModOptions.gameoverdelay.Value * 30;
+                    int tmr = (int)(ModOptions.gameoverdelay.Value * 30);
                     // A zero or negative delay would give a counter that never starts, so it is
                     // raised to one update and the round ends almost at once.
                     if (tmr <= 0) tmr = 1;
