@@ -585,12 +585,12 @@ namespace RenneVan
 
             if (ModOptions.entersameshortcuts.Value == true) return false;
 
-            // An exit holding an NPC is reported free at once, without looking at other players in
-            // that exit.
+            // An exit is occupied as soon as anyone but an NPC companion went in by it; one holding
+            // only companions is free.
             for (int i = 0; i < self.playersInDens.Count; i++)
-                if (self.playersInDens[i].entranceNode == exit && self.playersInDens[i].creature != null && self.playersInDens[i].creature is Player && (self.playersInDens[i].creature as Player).isNPC == true) return false;
+                if (self.playersInDens[i].entranceNode == exit && self.playersInDens[i].creature != null && (self.playersInDens[i].creature is Player == false || (self.playersInDens[i].creature as Player).isNPC == false)) return true;
 
-            return orig.Invoke(self, exit);
+            return false;
         }
     }
 }
