@@ -92,13 +92,11 @@ namespace Menu.Remix.MixedUI
 {
     public class OpTab
     {
-        public OptionInterface owner;
         public string name;
         public List<UIelement> items = new List<UIelement>();
 
         public OpTab(OptionInterface owner, string name)
         {
-            this.owner = owner;
             this.name = name;
         }
 
@@ -139,11 +137,8 @@ namespace Menu.Remix.MixedUI
 
     public class OpTextBox : UIconfig
     {
-        public float sizeX;
-
         public OpTextBox(Configurable<float> config, Vector2 pos, float sizeX) : base(config, pos)
         {
-            this.sizeX = sizeX;
         }
     }
 
