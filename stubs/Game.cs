@@ -116,20 +116,9 @@ public class SlugcatStats
 {
     public class Name
     {
-        public static readonly Name White = new Name("White");
-        public static readonly Name Yellow = new Name("Yellow");
-        public static readonly Name Red = new Name("Red");
-        public readonly string value;
-
-        public Name(string value)
-        {
-            this.value = value;
-        }
-
-        public override string ToString()
-        {
-            return value;
-        }
+        public static readonly Name White = new Name();
+        public static readonly Name Yellow = new Name();
+        public static readonly Name Red = new Name();
     }
 }
 
@@ -735,7 +724,7 @@ namespace MoreSlugcats
     {
         public static class SlugcatStatsName
         {
-            public static readonly SlugcatStats.Name Artificer = new SlugcatStats.Name("Artificer");
+            public static readonly SlugcatStats.Name Artificer = new SlugcatStats.Name();
         }
     }
 }

@@ -108,7 +108,6 @@ namespace Menu.Remix.MixedUI
 
     public class UIelement
     {
-        public Vector2 pos;
         public string description;
     }
 
@@ -122,7 +121,6 @@ namespace Menu.Remix.MixedUI
         public UIconfig(ConfigurableBase cfgEntry, Vector2 pos)
         {
             this.cfgEntry = cfgEntry;
-            this.pos = pos;
         }
 
         public string value => cfgEntry.ToString();
@@ -148,7 +146,6 @@ namespace Menu.Remix.MixedUI
 
         public OpLabel(float posX, float posY, string text)
         {
-            pos = new Vector2(posX, posY);
             this.text = text;
         }
     }

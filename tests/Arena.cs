@@ -9,11 +9,9 @@ using Xunit;
 /// </summary>
 public class LoadedPlugin
 {
-    public readonly Plugin plugin = new Plugin();
-
     public LoadedPlugin()
     {
-        plugin.OnEnable();
+        new Plugin().OnEnable();
         new RainWorld().OnModsInit();
     }
 }
