@@ -159,18 +159,18 @@ namespace RenneVan
 
             if (shortcutVessel.room == null || shortcutVessel.room.realizedRoom == null) return orig.Invoke(self, shortcutVessel);
             // Stays -1 when the vessel's position matches no exit or den of the room.
-            int num = -1;
+            int exit = -1;
             for (int i = 0; i < shortcutVessel.room.realizedRoom.exitAndDenIndex.Length; i++)
             {
                 if (shortcutVessel.pos == shortcutVessel.room.realizedRoom.exitAndDenIndex[i])
                 {
-                    num = i;
+                    exit = i;
                     break;
                 }
             }
             // Exits must be open, and unless sharing is enabled an exit already in use refuses the
             // player.
-            if (self.ExitsOpen() == false || ModOptions.entersameshortcuts.Value == false && self.ExitOccupied(num) == true)
+            if (self.ExitsOpen() == false || ModOptions.entersameshortcuts.Value == false && self.ExitOccupied(exit) == true)
                 return false;
 
             bool somethingreleased = false;
@@ -268,7 +268,7 @@ namespace RenneVan
 
             // Records which exit was used, so ExitOccupied can tell whether the exit holds only a
             // companion.
-            shortcutVessel.entranceNode = num;
+            shortcutVessel.entranceNode = exit;
             self.playersInDens.Add(shortcutVessel);
             return true;
         }
