@@ -335,13 +335,13 @@ namespace RenneVan
             self.lastSin = self.sin;
             self.sin = 0f;
             self.lastFoodVisibleMode = self.foodVisibleMode;
-            bool flag = false;
+            bool showFood = false;
             for (int i = 0; i < self.symbols.Count; i++)
             {
                 self.symbols[i].Update();
             }
 
-            TextPrompt.InfoID tmp = TextPrompt.InfoID.Nothing;
+            TextPrompt.InfoID nextShowing = TextPrompt.InfoID.Nothing;
             if (self.gameOverMode)
             {
                 // Game-over mode is left as soon as the session ends, has no players or no longer
@@ -362,10 +362,10 @@ namespace RenneVan
                     return;
                 }
 
-                // Leaving tmp as Nothing hides the game-over text while the round still waits for
-                // input.
+                // Leaving nextShowing as Nothing hides the game-over text while the round still
+                // waits for input.
                 if (ModOptions.disablegameovertext.Value == false)
-                    tmp = TextPrompt.InfoID.GameOver;
+                    nextShowing = TextPrompt.InfoID.GameOver;
 
                 if (ModOptions.disablegameoversound.Value == false && self.currentlyShowing == TextPrompt.InfoID.GameOver && self.playGameOverSound && self.restartNotAllowed < 20)
                 {
@@ -374,7 +374,7 @@ namespace RenneVan
                 }
                 // True when any control set or any seated player presses one of the allowed
                 // buttons this tick.
-                bool flag2 = false;
+                bool confirmPressed = false;
                 for (int j = 0; j < self.hud.rainWorld.options.controls.Length; j++)
                 {
                     if ((self.hud.owner as ArenaGameSession).arenaSitting != null && (self.hud.owner as ArenaGameSession).arenaSitting.players != null)
@@ -385,19 +385,19 @@ namespace RenneVan
                                 // Button 11 counts only on keyboards using the default map
                                 // controls; jump and pause are each counted only if their option
                                 // allows them.
-                                flag2 = flag2 || (!self.hud.rainWorld.options.controls[j].gamePad && self.defaultMapControls[j] && self.hud.rainWorld.options.controls[j].GetButton(11)) || (ModOptions.endsessiononinputnojump.Value == false && RWInput.PlayerInput((self.hud.owner as ArenaGameSession).arenaSitting.players[k].playerNumber).jmp) || (ModOptions.endsessiononinputnopause.Value == false && (self.hud.rainWorld.options.controls[j].GetButton(5) == true || RWInput.CheckPauseButton((self.hud.owner as ArenaGameSession).arenaSitting.players[k].playerNumber) == true));
+                                confirmPressed = confirmPressed || (!self.hud.rainWorld.options.controls[j].gamePad && self.defaultMapControls[j] && self.hud.rainWorld.options.controls[j].GetButton(11)) || (ModOptions.endsessiononinputnojump.Value == false && RWInput.PlayerInput((self.hud.owner as ArenaGameSession).arenaSitting.players[k].playerNumber).jmp) || (ModOptions.endsessiononinputnopause.Value == false && (self.hud.rainWorld.options.controls[j].GetButton(5) == true || RWInput.CheckPauseButton((self.hud.owner as ArenaGameSession).arenaSitting.players[k].playerNumber) == true));
                             }
                         }
                         else
                         {
                             // With an empty player list only the control sets are read, and jump
                             // is never counted.
-                            flag2 = flag2 || (!self.hud.rainWorld.options.controls[j].gamePad && self.defaultMapControls[j] && self.hud.rainWorld.options.controls[j].GetButton(11)) || (ModOptions.endsessiononinputnopause.Value == false && self.hud.rainWorld.options.controls[j].GetButton(5) == true);
+                            confirmPressed = confirmPressed || (!self.hud.rainWorld.options.controls[j].gamePad && self.defaultMapControls[j] && self.hud.rainWorld.options.controls[j].GetButton(11)) || (ModOptions.endsessiononinputnopause.Value == false && self.hud.rainWorld.options.controls[j].GetButton(5) == true);
                         }
                     else
                     {
                         // Without a sitting, input from player 0 stands in for all players.
-                        flag2 = flag2 || (!self.hud.rainWorld.options.controls[j].gamePad && self.defaultMapControls[j] && self.hud.rainWorld.options.controls[j].GetButton(11)) || (ModOptions.endsessiononinputnojump.Value == false && RWInput.PlayerInput(0).jmp) || (ModOptions.endsessiononinputnopause.Value == false && (self.hud.rainWorld.options.controls[j].GetButton(5) == true || RWInput.CheckPauseButton(0) == true));
+                        confirmPressed = confirmPressed || (!self.hud.rainWorld.options.controls[j].gamePad && self.defaultMapControls[j] && self.hud.rainWorld.options.controls[j].GetButton(11)) || (ModOptions.endsessiononinputnojump.Value == false && RWInput.PlayerInput(0).jmp) || (ModOptions.endsessiononinputnopause.Value == false && (self.hud.rainWorld.options.controls[j].GetButton(5) == true || RWInput.CheckPauseButton(0) == true));
                     }
                 }
                 // No input is taken until this countdown reaches zero, which keeps a press held
@@ -410,7 +410,7 @@ namespace RenneVan
                 {
                     // Only a fresh press counts, through lastAnyKey, so holding a button does not
                     // switch the state every tick.
-                    if(flag2 == true && self.lastAnyKey == false)
+                    if(confirmPressed == true && self.lastAnyKey == false)
                     {
                         if (arenaRoundOver == false)
                         {
@@ -430,7 +430,7 @@ namespace RenneVan
                     }
                     // Not updated during the countdown, so a button still held when it ends counts
                     // as a fresh press.
-                    self.lastAnyKey = flag2;
+                    self.lastAnyKey = confirmPressed;
                 }
             }
             else if (self.cycleTick > -1)
@@ -447,7 +447,7 @@ namespace RenneVan
                     }
                     else
                     {
-                        tmp = TextPrompt.InfoID.Paused;
+                        nextShowing = TextPrompt.InfoID.Paused;
                     }
                 }
                 else
@@ -459,17 +459,17 @@ namespace RenneVan
                     // A message shows only after its wait has run out and before it fades.
                     if (self.messages.Count > 0 && !self.messages[0].fadeOut && self.messages[0].wait <= 0)
                     {
-                        tmp = TextPrompt.InfoID.Message;
+                        nextShowing = TextPrompt.InfoID.Message;
                     }
                     else
                     {
-                        tmp = TextPrompt.InfoID.Nothing;
+                        nextShowing = TextPrompt.InfoID.Nothing;
                     }
                     if (self.messages.Count > 0)
                     {
                         if (!self.messages[0].hideHud && self.hud.foodMeter != null && self.hud.foodMeter.fade > 0f)
                         {
-                            flag = true;
+                            showFood = true;
                         }
                         if (self.messages[0].wait > 0)
                         {
@@ -525,7 +525,7 @@ namespace RenneVan
             }
             // Changing what is shown fades out first, by one thirtieth per tick, about 30 ticks
             // for a full fade.
-            if (tmp == self.currentlyShowing)
+            if (nextShowing == self.currentlyShowing)
             {
                 if (self.currentlyShowing == TextPrompt.InfoID.Nothing)
                 {
@@ -543,7 +543,7 @@ namespace RenneVan
                 // new text never appears mid-fade.
                 if (self.show == 0f && self.lastShow == 0f)
                 {
-                    self.currentlyShowing = tmp;
+                    self.currentlyShowing = nextShowing;
                     if (self.currentlyShowing == TextPrompt.InfoID.Message)
                     {
                         self.label.text = self.messageString;
@@ -568,7 +568,7 @@ namespace RenneVan
                     }
                 }
             }
-            self.foodVisibleMode = Custom.LerpAndTick(self.foodVisibleMode, flag ? 1f : 0f, 0.05f, 0.05f);
+            self.foodVisibleMode = Custom.LerpAndTick(self.foodVisibleMode, showFood ? 1f : 0f, 0.05f, 0.05f);
 
         }
 
