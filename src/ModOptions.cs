@@ -83,18 +83,18 @@ namespace RenneVan
         /// hover text. The label text comes from Tags[0], so every bound option needs at least one
         /// tag, which is the fourth ConfigurableInfo argument.
         /// </summary>
-        private void AddCheckbox(Configurable<bool> optionText, float x, float y)
+        private void AddCheckbox(Configurable<bool> option, float x, float y)
         {
             // Always adds to the static instance's first tab, no matter which object calls this.
             instance.Tabs[0].AddItems(new UIelement[]
             {
-            new OpCheckBox(optionText, new Vector2(x, y))
+            new OpCheckBox(option, new Vector2(x, y))
             {
-                description = optionText.info.description
+                description = option.info.description
             },
-            new OpLabel(70f, y+2, optionText.info.Tags[0] as string)
+            new OpLabel(70f, y+2, option.info.Tags[0] as string)
             {
-                description = optionText.info.description
+                description = option.info.description
             }
             });
         }
@@ -103,17 +103,17 @@ namespace RenneVan
         /// Only size.x is used for the box width; size.y has no effect. sizeX sets only where the
         /// label starts.
         /// </summary>
-        private void AddTextbox(Configurable<float> optionText, float x, float y, Vector2 size, float sizeX)
+        private void AddTextbox(Configurable<float> option, float x, float y, Vector2 size, float sizeX)
         {
             instance.Tabs[0].AddItems(new UIelement[]
             {
-            new OpTextBox(optionText, new Vector2(x, y), size.x)
+            new OpTextBox(option, new Vector2(x, y), size.x)
             {
-                description = optionText.info.description
+                description = option.info.description
             },
-            new OpLabel(sizeX + 45f, y + 2, optionText.info.Tags[0] as string)
+            new OpLabel(sizeX + 45f, y + 2, option.info.Tags[0] as string)
             {
-                description = optionText.info.description
+                description = option.info.description
             }
             });
         }
